@@ -1,0 +1,52 @@
+using System.Data;
+using System.Xml;
+using bribeLia.RDL;
+
+/// <summary>
+/// A small report definition and the data of its data set Sales: Region, Amount, Cost and the
+/// computed Margin.
+/// </summary>
+static class Sample
+{
+    public const string Rdl =
+        "<Report xmlns='http://schemas.microsoft.com/sqlserver/reporting/2005/01/reportdefinition'"
+        + " xmlns:rd='http://schemas.microsoft.com/SQLServer/reporting/reportdesigner'>"
+        + "<DataSets><DataSet Name='Other'><Fields><Field Name='X'><DataField>X</DataField></Field></Fields></DataSet>"
+        + "<DataSet Name='Sales'><Fields>"
+        + "<Field Name='Region'><DataField>Region</DataField><rd:TypeName>System.String</rd:TypeName></Field>"
+        + "<Field Name='Amount'><DataField>Amount</DataField><rd:TypeName>System.Decimal</rd:TypeName></Field>"
+        + "<Field Name='Cost'><DataField>Cost</DataField><rd:TypeName>System.Decimal</rd:TypeName></Field>"
+        + "<Field Name='Margin'><Value>=Fields!Amount.Value-Fields!Cost.Value</Value><rd:TypeName>System.Decimal</rd:TypeName></Field>"
+        + "</Fields></DataSet></DataSets>"
+        + "<Body><ReportItems><CustomReportItem Name='Item1'><Type>T</Type><CustomProperties/></CustomReportItem></ReportItems></Body>"
+        + "</Report>";
+
+    public static XmlDocument Definition()
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(Rdl);
+        return doc;
+    }
+
+    /// <summary>
+    /// The CustomReportItem element of the definition.
+    /// </summary>
+    public static XmlElement Item(XmlDocument doc)
+    {
+        return (XmlElement)doc.GetElementsByTagName("CustomReportItem")[0];
+    }
+
+    public static Report Report()
+    {
+        DataSet ds = new DataSet();
+        DataTable t = ds.Tables.Add("Sales");
+        t.Columns.Add("Region", typeof(string));
+        t.Columns.Add("Amount", typeof(decimal));
+        t.Columns.Add("Cost", typeof(decimal));
+        t.Columns.Add("Margin", typeof(decimal));
+        t.Rows.Add("North", 100m, 60m, null);
+        t.Rows.Add("South", 40m, 30m, null);
+        t.Rows.Add("East", 250m, 100m, null);
+        return new Report(ds);
+    }
+}
