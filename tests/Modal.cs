@@ -8,16 +8,24 @@ using System.Windows.Forms;
 /// </summary>
 static class Modal
 {
+    private static EventHandler pending;
+
+    /// <summary>
+    /// Replaces an answer that no dialog took, so none is left over for another test.
+    /// </summary>
     public static void OnNext(Action<Form> answer)
     {
+        Application.Idle -= pending;
         EventHandler idle = null;
         idle = (s, e) =>
         {
             Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
             if (form == null) return;
             Application.Idle -= idle;
+            pending = null;
             answer(form);
         };
+        pending = idle;
         Application.Idle += idle;
     }
 
@@ -49,4 +57,72 @@ class GridContext : ITypeDescriptorContext
     public object GetService(Type serviceType) { return null; }
     public void OnComponentChanged() { }
     public bool OnComponentChanging() { return true; }
+}
+
+/// <summary>
+/// What a user does: a form holding the control, keys, clicks.
+/// </summary>
+static class User
+{
+    /// <summary>
+    /// Shows the control on a form, with a text box to move the focus to.
+    /// </summary>
+    public static Form Show(Control control, out TextBox other)
+    {
+        Form form = new Form { StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(10, 10) };
+        other = new TextBox { Dock = DockStyle.Bottom };
+        form.Controls.Add(control);
+        form.Controls.Add(other);
+        form.Show();
+        Application.DoEvents();
+        return form;
+    }
+
+    /// <summary>
+    /// A key pressed on the control, as the window system hands it over.
+    /// </summary>
+    public static void Key(Control control, Keys key)
+    {
+        Message m = Message.Create(control.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+        typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(control, new object[] { m });
+        Application.DoEvents();
+    }
+
+    public static void Leave(Control control, Control other)
+    {
+        Modal.Find<TextBox>(control).Focus();
+        Application.DoEvents();
+        other.Focus();
+        Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Clicks the day on the calendar.
+    /// </summary>
+    public static void Click(MonthCalendar calendar, DateTime day)
+    {
+        for (int x = 0; x < calendar.Width; x += 3)
+            for (int y = 0; y < calendar.Height; y += 3)
+            {
+                MonthCalendar.HitTestInfo hit = calendar.HitTest(x, y);
+                if (hit.HitArea != MonthCalendar.HitArea.Date || hit.Time.Date != day) continue;
+                MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(calendar, new object[] { args });
+                return;
+            }
+        throw new InvalidOperationException(day + " is not shown");
+    }
+
+    /// <summary>
+    /// Clicks the editor button with the given key ("clear" or "show") of the text editor in parent.
+    /// </summary>
+    public static void ClickEditorButton(Control parent, string key)
+    {
+        var editor = Modal.Find<Infragistics.Win.UltraWinEditors.UltraTextEditor>(parent);
+        ((Button)editor.Controls[key]).PerformClick();
+        Application.DoEvents();
+    }
 }

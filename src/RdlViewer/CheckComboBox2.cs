@@ -6,7 +6,7 @@ using System.Data;
 using System.Dynamic;
 using System.Linq;
 using System.Windows.Forms;
-using Keysystems.DWH2.ReportingHelper.Parameters;
+using Allabex.DWH2.ReportingHelper.Parameters;
 using System.Drawing;
 
 namespace bribeLia.RdlViewer
@@ -128,7 +128,7 @@ namespace bribeLia.RdlViewer
         public CheckComboBox2()
         {
             InitializeComponent();
-            Keysystems.DWH2.ReportingHelperWin.CommonUtilsWin.SetApplicationFont(this, true);
+            Allabex.DWH2.ReportingHelperWin.CommonUtilsWin.SetApplicationFont(this, true);
 
             defColor = this.uteText.Appearance.BackColor;
             this.uteText.TextChanged += new EventHandler(uteText_TextChanged);

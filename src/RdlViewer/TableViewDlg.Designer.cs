@@ -59,6 +59,7 @@ namespace bribeLia.RdlViewer
             this.ClientSize = new System.Drawing.Size(510, 256);
             this.Controls.Add(this.ultraButton1);
             this.Controls.Add(this.ultraGrid1);
+            this.KeyPreview = true;
             this.Name = "TableViewDlg";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
-using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Documents.Excel;
 using System.IO;
 using Allabex.DWH2.ReportingHelperWin;

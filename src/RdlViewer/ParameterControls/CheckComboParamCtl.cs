@@ -13,7 +13,7 @@ namespace bribeLia.RdlViewer.ParameterControls
 {
     public partial class CheckComboParamCtl : ParameterControlBase
     {
-        CheckGridParamDlg gridDlg;
+        CheckGridDlg gridDlg;
        List<object> _parameterSelectedValues = new List<object>();
 
         int buttonsWidth = 20;
@@ -154,7 +154,7 @@ namespace bribeLia.RdlViewer.ParameterControls
                 // openings.
                 if (gridDlg == null)
                 {
-                    gridDlg = new CheckGridParamDlg();
+                    gridDlg = new CheckGridDlg();
 
                     if (!string.IsNullOrEmpty(ParameterName))
                         gridDlg.Text = string.Format("Элементы параметра '{0}'", ParameterName);

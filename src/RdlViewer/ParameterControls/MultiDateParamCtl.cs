@@ -124,9 +124,9 @@ namespace bribeLia.RdlViewer.ParameterControls
 
         private void SetBackColor()
         {
-            // Only an optional parameter with no dates gets highlighted. A required one keeps the
+            // Only a required parameter with no dates gets highlighted. An optional one keeps the
             // normal colour even when empty.
-            uteDates.Appearance.BackColor = IsNullable && string.IsNullOrEmpty(uteDates.Text) ? Color.MistyRose : defColor;
+            uteDates.Appearance.BackColor = !IsNullable && string.IsNullOrEmpty(uteDates.Text) ? Color.MistyRose : defColor;
         }
 
         public void CloseContainer()

@@ -15,28 +15,13 @@ namespace Allabex.DWH2.ReportingHelperWin.CRI
             Size = new System.Drawing.Size(420, 240);
             StartPosition = FormStartPosition.CenterParent;
             Controls.Add(textBox);
-            AddButtons(this);
+            CommonUtilsWin.AddDialogButtons(this);
         }
 
         public string MathEquationString
         {
             get { return textBox.Text; }
             set { textBox.Text = value; }
-        }
-
-        /// <summary>
-        /// Adds OK and Cancel at the bottom of an editor's form.
-        /// </summary>
-        internal static void AddButtons(Form form)
-        {
-            FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            Button cancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-            panel.Controls.Add(cancel);
-            panel.Controls.Add(ok);
-            form.Controls.Add(panel);
-            form.AcceptButton = ok;
-            form.CancelButton = cancel;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Allabex.DWH2.ReportingHelperWin.CRI
                 }
                 form.Text = "Колонки";
                 form.Controls.Add(list);
-                MathEquationStringTypeForm.AddButtons(form);
+                CommonUtilsWin.AddDialogButtons(form);
                 if (EditorDialog.Show(provider, form) != DialogResult.OK) return value;
 
                 List<UltraChartColumn> result = new List<UltraChartColumn>();
