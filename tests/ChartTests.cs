@@ -44,13 +44,6 @@ public class ChartTests
         return (InfraUltraChart)chart.GetPropertiesInstance(doc.CreateElement("CustomProperties"));
     }
 
-    static bool Has(Bitmap bm, Color c)
-    {
-        for (int x = 0; x < bm.Width; x++)
-            for (int y = 0; y < bm.Height; y++)
-                if (bm.GetPixel(x, y).ToArgb() == c.ToArgb()) return true;
-        return false;
-    }
 
     [Fact]
     public void DrawImageDrawsTheFilteredRowsWithComputedFieldsIncludedColumnsAndEvaluatedTitles()
@@ -67,9 +60,9 @@ public class ChartTests
         Assert.Equal("Top North", inner.TitleTop.Text);
         Assert.Equal("Bottom", inner.TitleBottom.Text);
         // Two series are drawn, Amount and Margin, in the first two colours; Cost would add a third.
-        Assert.True(Has(bm, Color.SteelBlue));
-        Assert.True(Has(bm, Color.IndianRed));
-        Assert.False(Has(bm, Color.SeaGreen));
+        Assert.True(Sample.Has(bm, Color.SteelBlue));
+        Assert.True(Sample.Has(bm, Color.IndianRed));
+        Assert.False(Sample.Has(bm, Color.SeaGreen));
     }
 
     [Fact]
@@ -158,8 +151,8 @@ public class ChartTests
     {
         var bm = new Bitmap(200, 150);
         new DwhUltraChart().DrawDesignerImage(bm);
-        Assert.True(Has(bm, Color.SteelBlue));
-        Assert.True(Has(bm, Color.IndianRed));
+        Assert.True(Sample.Has(bm, Color.SteelBlue));
+        Assert.True(Sample.Has(bm, Color.IndianRed));
     }
 
     [Fact]

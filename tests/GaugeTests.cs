@@ -40,13 +40,6 @@ public class GaugeTests
         return (InfraUltraGauge)gauge.GetPropertiesInstance(doc.CreateElement("CustomProperties"));
     }
 
-    static bool Has(Bitmap bm, Color c)
-    {
-        for (int x = 0; x < bm.Width; x++)
-            for (int y = 0; y < bm.Height; y++)
-                if (bm.GetPixel(x, y).ToArgb() == c.ToArgb()) return true;
-        return false;
-    }
 
     [Fact]
     public void DrawImageShowsTheScaleAndTheFieldOfTheChosenFilteredRow()
@@ -59,7 +52,7 @@ public class GaugeTests
         Assert.Equal(300, scale.Axis.EndValue);
         Assert.Equal(50, scale.Axis.TickmarkInterval);
         Assert.Equal(250, scale.Markers[0].Value);
-        Assert.True(Has(bm, Color.Red));
+        Assert.True(Sample.Has(bm, Color.Red));
     }
 
     [Fact]
@@ -139,7 +132,7 @@ public class GaugeTests
         var inner = (InfraUltraGauge)gauge.GetPropertiesInstance(new XmlDocument().CreateElement("CustomProperties"));
         Assert.Equal(67.5, ((RadialGauge)inner.Gauges[0]).Scales[0].Markers[0].Value);
         Assert.Equal(100, ((RadialGauge)inner.Gauges[0]).Scales[0].Axis.EndValue);
-        Assert.True(Has(bm, Color.Red));
+        Assert.True(Sample.Has(bm, Color.Red));
     }
 
     [Fact]

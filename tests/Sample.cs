@@ -1,4 +1,5 @@
 using System.Data;
+using System.Drawing;
 using System.Xml;
 using bribeLia.RDL;
 
@@ -48,5 +49,16 @@ static class Sample
         t.Rows.Add("South", 40m, 30m, null);
         t.Rows.Add("East", 250m, 100m, null);
         return new Report(ds);
+    }
+
+    /// <summary>
+    /// Whether the colour was drawn anywhere on the bitmap.
+    /// </summary>
+    public static bool Has(Bitmap bm, Color c)
+    {
+        for (int x = 0; x < bm.Width; x++)
+            for (int y = 0; y < bm.Height; y++)
+                if (bm.GetPixel(x, y).ToArgb() == c.ToArgb()) return true;
+        return false;
     }
 }

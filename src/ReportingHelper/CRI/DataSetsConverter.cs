@@ -4,9 +4,9 @@ using bribeLia.RDL;
 namespace Allabex.DWH2.ReportingHelper.CRI
 {
     /// <summary>
-    /// Offers the report's data set names for a property of an ICriProperties instance.
+    /// Offers names read from the report of the ICriProperties instance being edited.
     /// </summary>
-    public class DataSetsConverter : StringConverter
+    public abstract class ReportNamesConverter : StringConverter
     {
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
         {
@@ -17,25 +17,31 @@ namespace Allabex.DWH2.ReportingHelper.CRI
         {
             ICriProperties props = context.Instance as ICriProperties;
             if (props == null || props.Node == null) return base.GetStandardValues(context);
-            return new StandardValuesCollection(new CommonHelper().GetDataSets(props.Node));
+            return new StandardValuesCollection(Names(props));
+        }
+
+        protected abstract string[] Names(ICriProperties props);
+    }
+
+    /// <summary>
+    /// Offers the report's data set names.
+    /// </summary>
+    public class DataSetsConverter : ReportNamesConverter
+    {
+        protected override string[] Names(ICriProperties props)
+        {
+            return new CommonHelper().GetDataSets(props.Node);
         }
     }
 
     /// <summary>
     /// Offers the field names of the instance's data set.
     /// </summary>
-    public class FieldsConverter : StringConverter
+    public class FieldsConverter : ReportNamesConverter
     {
-        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        protected override string[] Names(ICriProperties props)
         {
-            return true;
-        }
-
-        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
-        {
-            ICriProperties props = context.Instance as ICriProperties;
-            if (props == null || props.Node == null) return base.GetStandardValues(context);
-            return new StandardValuesCollection(new CommonHelper().GetFields(props.DataSetName, false, props.Node));
+            return new CommonHelper().GetFields(props.DataSetName, false, props.Node);
         }
     }
 }

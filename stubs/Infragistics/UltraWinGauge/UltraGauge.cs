@@ -9,6 +9,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Infragistics.UltraGauge.Resources;
@@ -233,9 +234,7 @@ namespace Infragistics.Win.UltraWinGauge
 
         internal override GaugeScale[] ScaleList()
         {
-            GaugeScale[] list = new GaugeScale[Scales.Count];
-            for (int i = 0; i < list.Length; i++) list[i] = Scales[i];
-            return list;
+            return Scales.ToArray<GaugeScale>();
         }
 
         internal override GaugeScale AddScale()
@@ -290,9 +289,7 @@ namespace Infragistics.Win.UltraWinGauge
 
         internal override GaugeMarker[] MarkerList()
         {
-            GaugeMarker[] list = new GaugeMarker[Markers.Count];
-            for (int i = 0; i < list.Length; i++) list[i] = Markers[i];
-            return list;
+            return Markers.ToArray<GaugeMarker>();
         }
 
         internal override GaugeMarker AddMarker()
