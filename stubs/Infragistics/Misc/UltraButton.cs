@@ -56,8 +56,7 @@ namespace Infragistics.Win.Misc
             CancelEventArgs e = new CancelEventArgs();
             if (DroppingDown != null) DroppingDown(this, e);
             if (e.Cancel) return;
-            UltraPopupControlContainer popup = PopupItem ?? PopupItemProvider;
-            popup.Show(this, () =>
+            Popup.Show(this, () =>
             {
                 if (ClosedUp != null) ClosedUp(this, EventArgs.Empty);
             });
@@ -65,8 +64,12 @@ namespace Infragistics.Win.Misc
 
         public void CloseUp()
         {
-            UltraPopupControlContainer popup = PopupItem ?? PopupItemProvider;
-            if (popup != null) popup.Close();
+            Popup.Close();
+        }
+
+        private UltraPopupControlContainer Popup
+        {
+            get { return PopupItem ?? PopupItemProvider; }
         }
     }
 
@@ -90,11 +93,6 @@ namespace Infragistics.Win.Misc
         public Size PreferredDropDownSize { get; set; }
         public DropDownResizeHandleStyle DropDownResizeHandleStyle { get; set; }
         public Appearance DropDownResizeHandleAppearance { get; private set; }
-
-        internal bool IsOpen
-        {
-            get { return dropDown != null && dropDown.Visible; }
-        }
 
         /// <summary>
         /// Shows PopupControl under the owner, PreferredDropDownSize large where that is set;
@@ -120,7 +118,7 @@ namespace Infragistics.Win.Misc
 
         internal void Close()
         {
-            if (IsOpen) dropDown.Close();
+            if (dropDown != null && dropDown.Visible) dropDown.Close();
         }
 
         protected override void Dispose(bool disposing)
