@@ -62,7 +62,7 @@ public class ParameterControlTests
         var changes = Changes(ctl);
         using (User.Show(ctl, out other))
         {
-            Modal.Find<DateTimePicker>(ctl).Value = new DateTime(2024, 3, 5);
+            Modal.Find<DateTimePicker>(ctl).Value = new DateTime(2024, 3, 5, 14, 30, 0);
 
             Assert.Equal(new object[] { new DateTime(2024, 3, 5) }, ctl.ParameterSelectedValues);
             Assert.Equal(new DateTime(2024, 3, 5), changes.Last().Single());

@@ -27,8 +27,10 @@ public class TableViewDlgTests
         var grid = Modal.Find<DataGridView>(dlg);
 
         Assert.Equal("Значения", dlg.Text);
-        Assert.Equal(2, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+        Assert.Equal(2, grid.Rows.Count);
+        Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => r.IsNewRow);
         Assert.True(grid.ReadOnly);
+        Assert.False(grid.AllowUserToDeleteRows);
 
         User.Key(grid, Keys.Escape);
         Assert.True(dlg.IsDisposed || !dlg.Visible);

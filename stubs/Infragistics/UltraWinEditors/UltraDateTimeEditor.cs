@@ -23,7 +23,7 @@ namespace Infragistics.Win.UltraWinEditors
             Show(null);
             picker.ValueChanged += (s, e) =>
             {
-                if (!updating) Value = picker.Value;
+                if (!updating) Value = AutoFillTime == AutoFillTime.Midnight ? picker.Value.Date : picker.Value;
             };
             picker.CloseUp += (s, e) =>
             {

@@ -1,5 +1,5 @@
 // Stand-in for the commercial Infragistics WinForms suite: its grid, on a DataGridView. The layout
-// settings are stored; AllowUpdate False makes the grid read-only.
+// settings are stored; AllowUpdate, AllowAddNew and AllowDelete are applied to the grid.
 using System;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -18,6 +18,8 @@ namespace Infragistics.Win.UltraWinGrid
         protected override void OnDataSourceChanged(EventArgs e)
         {
             ReadOnly = DisplayLayout.Override.AllowUpdate == DefaultableBoolean.False;
+            AllowUserToAddRows = DisplayLayout.Override.AllowAddNew != AllowAddNew.No;
+            AllowUserToDeleteRows = DisplayLayout.Override.AllowDelete != DefaultableBoolean.False;
             base.OnDataSourceChanged(e);
         }
     }
