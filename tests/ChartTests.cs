@@ -26,13 +26,15 @@ public class ChartTests
         };
     }
 
-    static DwhUltraChart RenderedChart(XmlDocument doc, string filter, string columns, Bitmap bm)
+    /// <summary>
+    /// The item as the host sets it up on the sample report, before it draws.
+    /// </summary>
+    static DwhUltraChart Chart(XmlDocument doc, string filter, string columns)
     {
         var chart = new DwhUltraChart();
         chart.SetProperties(Properties(filter, columns));
         chart.Report = Sample.Report();
         chart.Node = Sample.Item(doc);
-        chart.DrawImage(bm);
         return chart;
     }
 
@@ -50,7 +52,8 @@ public class ChartTests
     {
         var doc = Sample.Definition();
         var bm = new Bitmap(300, 200);
-        var chart = RenderedChart(doc, "Fields!Amount.Value > 50", "Region=True;Cost=False", bm);
+        var chart = Chart(doc, "Fields!Amount.Value > 50", "Region=True;Cost=False");
+        chart.DrawImage(bm);
         var inner = Inner(chart, doc);
         var table = (DataTable)inner.DataSource;
 
@@ -69,10 +72,7 @@ public class ChartTests
     public void GetObjectSnapshotsColumnsTypesAndFilteredRows()
     {
         var doc = Sample.Definition();
-        var chart = new DwhUltraChart();
-        chart.SetProperties(Properties("=Fields!Region.Value <> \"South\"", "Cost=False"));
-        chart.Report = Sample.Report();
-        chart.Node = Sample.Item(doc);
+        var chart = Chart(doc, "=Fields!Region.Value <> \"South\"", "Cost=False");
 
         var snapshot = (DwhUltraChart.ChartFields)chart.GetObject(320, 240);
 
@@ -98,7 +98,8 @@ public class ChartTests
     public void AnEmptyFilterKeepsEveryRowAndAnUnparsableFlagExcludesTheColumn()
     {
         var doc = Sample.Definition();
-        var chart = RenderedChart(doc, "", "Amount=yes;Cost;Region=", new Bitmap(100, 100));
+        var chart = Chart(doc, "", "Amount=yes;Cost;Region=");
+        chart.DrawImage(new Bitmap(100, 100));
         var inner = Inner(chart, doc);
 
         Assert.Equal(3, ((DataTable)inner.DataSource).Rows.Count);
@@ -127,7 +128,7 @@ public class ChartTests
         inst.TitleRight.Text = "Right";
         chart.SetPropertiesInstance(props, inst);
 
-        var written = props.ChildNodes.Cast<XmlNode>().ToDictionary(n => n["Name"].InnerText, n => n["Value"].InnerText);
+        var written = Sample.NameValues(props.ChildNodes);
         Assert.Equal("Sales", written["uChart:DatasetName"]);
         Assert.Equal("Fields!Amount.Value > 50", written["uChart:DatasetFilter"]);
         Assert.Equal("Region=True;Amount=True;Cost=True;Margin=False", written["uChart:ColumnsList"]);
@@ -137,7 +138,7 @@ public class ChartTests
         var data = item["CustomData"];
         Assert.Equal("=Fields!Region.Value", data.SelectSingleNode("DataRowGroupings/DataGroupings/DataGrouping/Grouping/GroupExpressions/GroupExpression").InnerText);
         Assert.Equal("DwhUltraChartControl_RowGrouping_Item1", ((XmlElement)data.SelectSingleNode("DataRowGroupings/DataGroupings/DataGrouping/Grouping")).GetAttribute("Name"));
-        var values = data.SelectNodes("DataRows/DataRow/DataCell/DataValue").Cast<XmlNode>().ToDictionary(n => n["Name"].InnerText, n => n["Value"].InnerText);
+        var values = Sample.NameValues(data.SelectNodes("DataRows/DataRow/DataCell/DataValue"));
         Assert.Equal("=Fields!Margin.Value", values["Margin"]);
         Assert.Equal("=Fields!Amount.Value > 50", values["Field:DataFilter"]);
         Assert.Equal("=Right", values["Field:TitleRight"]);

@@ -102,7 +102,7 @@ public class GaugeTests
         inst.Preset = "Linear01";
         gauge.SetPropertiesInstance(props, inst);
 
-        var written = props.ChildNodes.Cast<XmlNode>().ToDictionary(n => n["Name"].InnerText, n => n["Value"].InnerText);
+        var written = Sample.NameValues(props.ChildNodes);
         Assert.Equal("Amount", written["uGauge:DataField"]);
         Assert.Equal("2", written["uGauge:RowNumber"]);
         Assert.Equal("Fields!Amount.Value > 10", written["uGauge:DatasetFilter"]);

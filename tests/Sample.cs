@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Xml;
 using bribeLia.RDL;
 
@@ -49,6 +51,14 @@ static class Sample
         t.Rows.Add("South", 40m, 30m, null);
         t.Rows.Add("East", 250m, 100m, null);
         return new Report(ds);
+    }
+
+    /// <summary>
+    /// Each node's Name and Value, as the item writes its properties and data values.
+    /// </summary>
+    public static Dictionary<string, string> NameValues(XmlNodeList nodes)
+    {
+        return nodes.Cast<XmlNode>().ToDictionary(n => n["Name"].InnerText, n => n["Value"].InnerText);
     }
 
     /// <summary>
