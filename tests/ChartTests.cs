@@ -12,28 +12,29 @@ using Xunit;
 
 public class ChartTests
 {
+    const string Top = "=\"Top \" & Fields!Region.Value";
     const string Layout = "<UltraChart Name='Layout' Description='' ModelStyle='CustomLinear'>"
         + "<TitleTop>=\"Top \" &amp; Fields!Region.Value</TitleTop><TitleBottom>Bottom</TitleBottom><TitleLeft /><TitleRight /></UltraChart>";
 
-    static Dictionary<string, object> Properties(string filter, string columns)
+    static Dictionary<string, object> Properties(string filter, string columns, string layout = Layout)
     {
         return new Dictionary<string, object>
         {
             { "uChart:DatasetName", "Sales" },
             { "uChart:DatasetFilter", filter },
             { "uChart:ColumnsList", columns },
-            { "uChart:Layout", Layout },
+            { "uChart:Layout", layout },
         };
     }
 
     /// <summary>
     /// The item as the host sets it up on the sample report, before it draws.
     /// </summary>
-    static DwhUltraChart Chart(XmlDocument doc, string filter, string columns)
+    static DwhUltraChart Chart(XmlDocument doc, string filter, string columns, string layout = Layout, int rows = 3)
     {
         var chart = new DwhUltraChart();
-        chart.SetProperties(Properties(filter, columns));
-        chart.Report = Sample.Report();
+        chart.SetProperties(Properties(filter, columns, layout));
+        chart.Report = Sample.Report(rows);
         chart.Node = Sample.Item(doc);
         return chart;
     }
@@ -60,12 +61,32 @@ public class ChartTests
         Assert.Equal(new object[] { "North", "East" }, table.Rows.Cast<DataRow>().Select(r => r["Region"]));
         Assert.Equal(new object[] { 40m, 150m }, table.Rows.Cast<DataRow>().Select(r => r["Margin"]));
         Assert.Equal(new[] { true, true, false, true }, inner.Columns.Select(c => c.Include));
-        Assert.Equal("Top North", inner.TitleTop.Text);
+        Assert.Equal(Top, inner.TitleTop.Text);
         Assert.Equal("Bottom", inner.TitleBottom.Text);
         // Two series are drawn, Amount and Margin, in the first two colours; Cost would add a third.
         Assert.True(Sample.Has(bm, Color.SteelBlue));
         Assert.True(Sample.Has(bm, Color.IndianRed));
         Assert.False(Sample.Has(bm, Color.SeaGreen));
+    }
+
+    [Fact]
+    public void EachDrawEvaluatesTheTitleAgainAndNoRowsLeaveItEmpty()
+    {
+        string top = "=\"Top \" &amp; Fields!Region.Value";
+        var doc = Sample.Definition();
+        var chart = Chart(doc, "", "");
+        var first = new Bitmap(300, 200);
+        var shown = new Bitmap(300, 200);
+        chart.DrawImage(first);
+        Chart(doc, "", "", Layout.Replace(top, "Top North")).DrawImage(shown);
+        Assert.True(Sample.Same(shown, first));
+
+        chart.Report = Sample.Report(0);
+        var second = new Bitmap(300, 200);
+        chart.DrawImage(second);
+        Chart(doc, "", "", Layout.Replace(top, ""), 0).DrawImage(shown);
+        Assert.True(Sample.Same(shown, second));
+        Assert.False(Sample.Same(first, second));
     }
 
     [Fact]
@@ -184,6 +205,8 @@ public class ChartTests
 
         var dataSets = grid["DataSetName"].Converter.GetStandardValues(new GridContext(inst));
         Assert.Equal(new object[] { "Other", "Sales" }, dataSets.Cast<object>());
+        inst.DataFilter = "=Fields!Amount.Value > 50";
+        Assert.Equal(inst.DataFilter, inst.GetPropertyValue(inst.GetPropertyName("Данные", "Фильтр")));
 
         var editor = (UITypeEditor)grid["Columns"].GetEditor(typeof(UITypeEditor));
         Modal.OnNext(form =>

@@ -32,6 +32,16 @@ public class FormulaTests
     }
 
     [Fact]
+    public void TheTemplateReadsBackWithItsPlaceholderText()
+    {
+        var item = new MathEquationsDWH();
+        var template = new XmlDocument();
+        template.LoadXml(item.GetCustomReportItemXml());
+        var inst = (MathEquationsProperties)item.GetPropertiesInstance(template.DocumentElement["CustomProperties"]);
+        Assert.Equal("!@#$%^&*", inst.EquationsText);
+    }
+
+    [Fact]
     public void StartWizardKeepsTheTextOnOkOnly()
     {
         var item = new MathEquationsDWH();

@@ -63,8 +63,9 @@ public class GaugeTests
     }
 
     [Fact]
-    public void TooFewRowsGiveZero()
+    public void TooFewRowsOrAnUnknownFieldGiveZero()
     {
+        Assert.Equal(0, Render(Properties("Renamed", 0, ""), new Bitmap(50, 50)).GaugeValue);
         Assert.Equal(0, Render(Properties("Amount", 2, "Fields!Amount.Value > 50"), new Bitmap(50, 50)).GaugeValue);
         Assert.Equal(0, Render(Properties("Margin", 1, "Fields!Region.Value = \"South\""), new Bitmap(50, 50)).GaugeValue);
     }
@@ -147,6 +148,8 @@ public class GaugeTests
         Assert.Equal(new object[] { "Basic01", "Linear01", "Digital01" }, grid["Preset"].Converter.GetStandardValues(context).Cast<object>());
         Assert.Equal(new object[] { "Other", "Sales" }, grid["DataSetName"].Converter.GetStandardValues(context).Cast<object>());
         Assert.Equal(new object[] { "Region", "Amount", "Cost", "Margin" }, grid["DataField"].Converter.GetStandardValues(context).Cast<object>());
+        inst.DataFilter = "=Fields!Amount.Value > 50";
+        Assert.Equal(inst.DataFilter, inst.GetPropertyValue(inst.GetPropertyName("Данные", "Фильтр")));
 
         grid["Preset"].SetValue(inst, "Digital01");
         Assert.IsType<DigitalGauge>(inst.Gauges.Single());

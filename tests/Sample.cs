@@ -39,7 +39,10 @@ static class Sample
         return (XmlElement)doc.GetElementsByTagName("CustomReportItem")[0];
     }
 
-    public static Report Report()
+    /// <summary>
+    /// The data with its first rows only: North, South and East.
+    /// </summary>
+    public static Report Report(int rows = 3)
     {
         DataSet ds = new DataSet();
         DataTable t = ds.Tables.Add("Sales");
@@ -47,9 +50,8 @@ static class Sample
         t.Columns.Add("Amount", typeof(decimal));
         t.Columns.Add("Cost", typeof(decimal));
         t.Columns.Add("Margin", typeof(decimal));
-        t.Rows.Add("North", 100m, 60m, null);
-        t.Rows.Add("South", 40m, 30m, null);
-        t.Rows.Add("East", 250m, 100m, null);
+        object[][] data = { new object[] { "North", 100m, 60m, null }, new object[] { "South", 40m, 30m, null }, new object[] { "East", 250m, 100m, null } };
+        foreach (object[] row in data.Take(rows)) t.Rows.Add(row);
         return new Report(ds);
     }
 
@@ -59,6 +61,14 @@ static class Sample
     public static Dictionary<string, string> NameValues(XmlNodeList nodes)
     {
         return nodes.Cast<XmlNode>().ToDictionary(n => n["Name"].InnerText, n => n["Value"].InnerText);
+    }
+
+    public static bool Same(Bitmap a, Bitmap b)
+    {
+        for (int x = 0; x < a.Width; x++)
+            for (int y = 0; y < a.Height; y++)
+                if (a.GetPixel(x, y) != b.GetPixel(x, y)) return false;
+        return true;
     }
 
     /// <summary>

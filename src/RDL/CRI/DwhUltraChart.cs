@@ -310,12 +310,12 @@ namespace bribeLia.RDL.CRI
         }
 
         /// <summary>
-        /// Returns null when the report cannot build an expression from the text. Otherwise it
-        /// returns one result per row.
+        /// Returns one result per row; each is null when the report cannot build an expression
+        /// from the text, so such a filter passes no row.
         /// </summary>
         private object[] EvaluateExpression(String expr, String ds_name, List<Row> l_rows)
         {
-            Object[] expResults = null;
+            Object[] expResults = new Object[l_rows.Count];
             IExpr val_expr = _Report.CreateNewExpression(expr, ds_name);
             if (val_expr != null)
             {

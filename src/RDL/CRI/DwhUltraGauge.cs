@@ -125,8 +125,6 @@ namespace bribeLia.RDL.CRI {
             string[] cols_names = GetColumns();
             List<object[]> data = GetData();
 
-            // If dataField is not among the columns, i ends equal to the column count. The
-            // indexing below then throws instead of returning 0.
             int i = 0;
             foreach (string col_name in cols_names) {
                 if (col_name == dataField) {
@@ -135,8 +133,9 @@ namespace bribeLia.RDL.CRI {
                 i++;
             }
 
-            // rowNumber is zero-based, so row 2 needs at least 3 filtered rows.
-            if (data.Count < rowNumber + 1) {
+            // rowNumber is zero-based, so row 2 needs at least 3 filtered rows. A dataField that is
+            // not among the columns leaves i equal to the column count and also gives 0.
+            if (data.Count < rowNumber + 1 || i == cols_names.Length) {
                 return 0;
             }
             object res_value = data[rowNumber][i];
@@ -199,11 +198,11 @@ namespace bribeLia.RDL.CRI {
         }
 
         /// <summary>
-        /// Returns null when the report cannot build the expression. Callers index the result
-        /// without checking for that.
+        /// Gives null for every row when the report cannot build the expression, so such a filter
+        /// passes no row.
         /// </summary>
         private object[] EvaluateExpression(string expr, string ds_name, List<Row> l_rows) {
-            object[] results = null;
+            object[] results = new object[l_rows.Count];
             IExpr filter_expr = _Report.CreateNewExpression(expr, ds_name);
             if (filter_expr != null) {
                 results = EvaluateExpression(filter_expr, l_rows);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using bribeLia.RDL;
 using Allabex.DWH2.ReportingHelper.CRI;
@@ -121,6 +122,7 @@ namespace bribeLia.RDL.CRI {
 
       base.LoadLayout(this, new XmlTextReader(new StringReader(lay_str)));
       base.LoadPreset(new StringReader(pres_str), false);
+      ultraChart.Dispose();
 
       return true;
     }
@@ -128,35 +130,40 @@ namespace bribeLia.RDL.CRI {
     public Bitmap DrawBitmap(Report _Report) {
       Bitmap outputBitmap = new Bitmap(Width, Height);
       Rectangle drawArea = new Rectangle(0, 0, Width, Height);
+      string[] titles = { TitleTop.Text, TitleBottom.Text, TitleLeft.Text, TitleRight.Text };
       if (_Report != null) {
          List<Row> l_rows = _Report.GetRows(DatasetName);
         // Titles starting with "=" are evaluated as report expressions, and the first row's result
-        // is used. An empty dataset throws at [0]. The evaluated text replaces the expression, so
-        // a later draw no longer re-evaluates it.
+        // is drawn; with no rows the title is empty. The expressions are put back after drawing,
+        // so each draw evaluates them again.
         if (TitleTop.Text.StartsWith("=")) {
-          TitleTop.Text = this.EvaluateExpression(TitleTop.Text, 
-            DatasetName, l_rows, _Report)[0].ToString();
+          TitleTop.Text = Convert.ToString(this.EvaluateExpression(TitleTop.Text, 
+            DatasetName, l_rows, _Report).FirstOrDefault());
         }
         if (TitleBottom.Text.StartsWith("=")) {
-          TitleBottom.Text = this.EvaluateExpression(TitleBottom.Text,
-            DatasetName, l_rows, _Report)[0].ToString();
+          TitleBottom.Text = Convert.ToString(this.EvaluateExpression(TitleBottom.Text,
+            DatasetName, l_rows, _Report).FirstOrDefault());
         }
         if (TitleLeft.Text.StartsWith("=")) {
-          TitleLeft.Text = this.EvaluateExpression(TitleLeft.Text,
-            DatasetName, l_rows, _Report)[0].ToString();
+          TitleLeft.Text = Convert.ToString(this.EvaluateExpression(TitleLeft.Text,
+            DatasetName, l_rows, _Report).FirstOrDefault());
         }
         if (TitleRight.Text.StartsWith("=")) {
-          TitleRight.Text = this.EvaluateExpression(TitleRight.Text, 
-            DatasetName, l_rows, _Report)[0].ToString();
+          TitleRight.Text = Convert.ToString(this.EvaluateExpression(TitleRight.Text, 
+            DatasetName, l_rows, _Report).FirstOrDefault());
         }
       }
       base.DrawToBitmap(outputBitmap, drawArea);
+      TitleTop.Text = titles[0];
+      TitleBottom.Text = titles[1];
+      TitleLeft.Text = titles[2];
+      TitleRight.Text = titles[3];
       return outputBitmap;
     }
 
     private object[] EvaluateExpression(string expr, string ds_name, 
       List<Row> l_rows, Report _Report) {
-      object[] results = null;
+      object[] results = new object[l_rows.Count];
       IExpr filter_expr = _Report.CreateNewExpression(expr, ds_name);
       if (filter_expr != null) {
         results = this.EvaluateExpression(filter_expr, l_rows, _Report);
@@ -256,9 +263,9 @@ namespace bribeLia.RDL.CRI {
     }
 
     public object GetPropertyValue(string property_name) {
-      // GetField only finds public fields. For a name that is not a public field, this throws a
-      // NullReferenceException.
-      return base.GetType().GetField(property_name).GetValue(this);
+      // A public field, else a public property such as DataFilter; a missing name throws.
+      var field = base.GetType().GetField(property_name);
+      return field != null ? field.GetValue(this) : base.GetType().GetProperty(property_name).GetValue(this, null);
     }
 
     #endregion

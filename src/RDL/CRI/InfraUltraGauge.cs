@@ -28,9 +28,8 @@ namespace bribeLia.RDL.CRI
         #region  Свойства
 
         /// <summary>
-        /// Public field, not a property, because GaugePresetsConverter reads it by name through
-        /// GetPropertyValue, which looks up fields only; renaming it or making it a property breaks
-        /// the preset list.
+        /// GaugePresetsConverter reads it by name through GetPropertyValue; renaming it breaks the
+        /// preset list.
         /// </summary>
         public StringCollection presetsCollection = new StringCollection();
         /// <summary>
@@ -293,6 +292,7 @@ namespace bribeLia.RDL.CRI
             gauge.SavePreset(writer, "Preset", "Preset", PresetType.Viewer);
             presetText = writer.ToString();
             LoadPreset(presetText);
+            gauge.Dispose();
             return true;
         }
 
@@ -436,9 +436,9 @@ namespace bribeLia.RDL.CRI
 
         public object GetPropertyValue(string property_name)
         {
-            // Looks up public instance fields only; a property or missing name makes GetField
-            // return null and the GetValue call throw.
-            return GetType().GetField(property_name).GetValue(this);
+            // A public instance field, else a public property; a missing name throws.
+            var field = GetType().GetField(property_name);
+            return field != null ? field.GetValue(this) : GetType().GetProperty(property_name).GetValue(this, null);
         }
 
         public System.Xml.XmlNode node;

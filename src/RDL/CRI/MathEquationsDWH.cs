@@ -69,7 +69,7 @@ namespace bribeLia.RDL.CRI
 
         /// <summary>
         /// Path.GetTempFileName creates an empty file with a unique name; a new one is made on
-        /// every draw.
+        /// every draw, and DrawImage deletes it.
         /// </summary>
         string GetGifFilePath()
         {            
@@ -98,15 +98,15 @@ namespace bribeLia.RDL.CRI
             equationsText = String.IsNullOrEmpty(equationsText) ? "Math Equation" : equationsText;
 
             var gif_path = GetGifFilePath();
+            Image gif = null;
 
             try
             {
                 MimeTexNativeMethods.CreateGifFromEq(equationsText, gif_path);
 
-                Image gif = null;
-                // When the native call writes no file, the bitmap is still cleared to white and
-                // left blank.
-                if (File.Exists(gif_path))
+                // When the native call writes nothing to the file, the bitmap is still cleared to
+                // white and left blank.
+                if (File.Exists(gif_path) && new FileInfo(gif_path).Length > 0)
                 {
                     gif = Image.FromFile(gif_path);
                 }
@@ -119,10 +119,19 @@ namespace bribeLia.RDL.CRI
                 {
                     g.DrawImage(gif, 5, 5);
                 }
+                g.Dispose();
             }
             catch (Exception ex)
             {
                 throw new Exception("Не удалось отрисовать формулу.", ex);
+            }
+            finally
+            {
+                if (gif != null)
+                {
+                    gif.Dispose();
+                }
+                File.Delete(gif_path);
             }
         }
 
@@ -132,8 +141,14 @@ namespace bribeLia.RDL.CRI
         public void DrawDesignerImage(Bitmap bm)
         {
             designMode = true;
-            DrawImage(bm);
-            designMode = false;
+            try
+            {
+                DrawImage(bm);
+            }
+            finally
+            {
+                designMode = false;
+            }
         }
 
         public void SetProperties(IDictionary<string, object> parameters)
@@ -182,7 +197,7 @@ namespace bribeLia.RDL.CRI
         {
             // {0} is a format placeholder for the caller to put in the type name.
             return "<CustomReportItem><Type>{0}</Type><Height>2.0cm</Height><Width>11.0cm</Width>" +
-                "<CustomProperties><CustomProperty><Name>MathEquations:EquationsText</Name><Value>!@#$%^&*</Value>" +
+                "<CustomProperties><CustomProperty><Name>MathEquations:EquationsText</Name><Value>!@#$%^&amp;*</Value>" +
                 "</CustomProperty></CustomProperties></CustomReportItem>";
 
         }
