@@ -87,7 +87,7 @@ public class CheckComboTests
         ctl.ParameterSelectedValues = new List<object> { "3", "A", null, "Z" };
         Assert.Equal(new object[] { 3, 1 }, ctl.ParameterSelectedValues);
 
-        ctl.ParameterValues = Values().Take(2).ToList();
+        ctl.ParameterValues = Values().Take(2).Append(Tuple.Create((object)null, "N", "")).ToList();
         Assert.Equal(new object[] { 1 }, ctl.ParameterSelectedValues);
     }
 
@@ -129,7 +129,7 @@ public class CheckComboTests
     }
 
     [Fact]
-    public void CheckComboBox2LabelsSkipItemsWithoutOne()
+    public void CheckComboBox2LabelsSkipItemsWithoutOneAndNewItemsMayHaveANullValue()
     {
         var box = new CheckComboBox2();
         box.Items = new List<Tuple<object, string, string>> { Tuple.Create((object)"x", "", ""), Tuple.Create((object)"y", "Y", "") };
@@ -137,5 +137,8 @@ public class CheckComboTests
 
         Assert.Equal("x, y", box.DataItemsValue);
         Assert.Equal("Y", box.DataItemsLabel);
+
+        box.Items = new List<Tuple<object, string, string>> { Tuple.Create((object)null, "N", ""), Tuple.Create((object)"y", "Y", "") };
+        Assert.Equal(new object[] { "y" }, box.CheckedItems);
     }
 }

@@ -37,11 +37,11 @@ namespace bribeLia.RdlViewer
             set
             {
                 this.ItemCollection = value;
-                var items = ItemCollection.Select(i => i.Item1.ToString()).ToList();
+                var items = ItemCollection.Select(i => Convert.ToString(i.Item1)).ToList();
                 // Prunes checked values whose string form is no longer among the new items'
                 // values, so the checked list never points at vanished entries. The shown text is
                 // not rebuilt here.
-                var remItems = CheckedItemCollection.Where(it => !items.Contains(it.ToString())).ToList(); ;
+                var remItems = CheckedItemCollection.Where(it => !items.Contains(Convert.ToString(it))).ToList(); ;
 
                 remItems.ForEach(it =>
                 {
@@ -212,6 +212,7 @@ namespace bribeLia.RdlViewer
                         CheckGridClosed(this, new EventArgs());
                     }
                 }
+                dlg.Dispose();
             }
             else if (e.Button.Key == "clear")
             {

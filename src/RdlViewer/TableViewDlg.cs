@@ -40,13 +40,15 @@ namespace bribeLia.RdlViewer
 
         private void ultraButton1_Click(object sender, EventArgs e)
         {
-            SaveFileDialog save = new SaveFileDialog();
-            save.Filter = "XLS file (*.xls)|*.xls|All files (*.*)|*.*";
-            save.FileName = fileName;
-            if (save.ShowDialog() == DialogResult.Cancel)
-                return;
+            using (SaveFileDialog save = new SaveFileDialog())
+            {
+                save.Filter = "XLS file (*.xls)|*.xls|All files (*.*)|*.*";
+                save.FileName = fileName;
+                if (save.ShowDialog() == DialogResult.Cancel)
+                    return;
 
-            fileName = save.FileName;
+                fileName = save.FileName;
+            }
             try
             {
                 UltraGridExcelExporter exporter = new UltraGridExcelExporter();

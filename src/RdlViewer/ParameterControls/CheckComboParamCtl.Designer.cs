@@ -10,6 +10,10 @@ namespace bribeLia.RdlViewer.ParameterControls
             {
                 components.Dispose();
             }
+            if (disposing && gridDlg != null)
+            {
+                gridDlg.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -28,8 +28,8 @@ namespace bribeLia.RdlViewer.ParameterControls
                 // Selected values that are missing from the new value list are dropped. Matching
                 // uses the string form of Item1. Example: selected {1, 5} with new keys 1, 2, 3
                 // leaves {1}.
-                var items = _parameterValues.Select(i => i.Item1.ToString()).ToList();
-                var noExistVals = _parameterSelectedValues.Where(it => !items.Contains(it.ToString())).ToList();
+                var items = _parameterValues.Select(i => Convert.ToString(i.Item1)).ToList();
+                var noExistVals = _parameterSelectedValues.Where(it => !items.Contains(Convert.ToString(it))).ToList();
                 var checkedItemsForRemove = new List<object>();
                 noExistVals.ForEach(i => checkedItemsForRemove.Add(i));
 
@@ -188,7 +188,7 @@ namespace bribeLia.RdlViewer.ParameterControls
                 var chVals = gridDlg.GetCheckedItems();
                 // Checked items are mapped back to keys by string form, in the order of
                 // _parameterValues rather than the order they were checked.
-                var itms = _parameterValues.Where(t => chVals.Any(v => v.ToString() == t.Item1.ToString())).Select(t=>t.Item1);
+                var itms = _parameterValues.Where(t => chVals.Any(v => Convert.ToString(v) == Convert.ToString(t.Item1))).Select(t=>t.Item1);
 
                 _parameterSelectedValues.AddRange(itms);
 
