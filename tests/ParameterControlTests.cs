@@ -95,6 +95,8 @@ public class ParameterControlTests
 
         ctl.ParameterSelectedValues = new List<object> { "junk" };
         Assert.Empty(ctl.ParameterSelectedValues);
+        ctl.ParameterSelectedValues = new List<object> { null };
+        Assert.Empty(ctl.ParameterSelectedValues);
     }
 
     /// <summary>

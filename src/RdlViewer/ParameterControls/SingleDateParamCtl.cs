@@ -32,7 +32,7 @@ namespace bribeLia.RdlViewer.ParameterControls
 
                 // Only the first item is used. It is parsed from its string form under the current
                 // culture. An empty, null or unparsable input leaves the editor empty.
-                if (value != null && value.Any() && DateTime.TryParse(value[0].ToString(), out metricValue))
+                if (value != null && value.Any() && DateTime.TryParse(Convert.ToString(value[0]), out metricValue))
                 {
                     ultraDateTimeEditor.Value = metricValue;
                 }
