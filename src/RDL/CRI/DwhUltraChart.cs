@@ -180,14 +180,10 @@ namespace bribeLia.RDL.CRI
             {
                 return;
             }
-            Graphics g = null;
-            g = Graphics.FromImage(bm);
+            Graphics g = Graphics.FromImage(bm);
             try
             {
-                int width = bm.Width;
-                int height = bm.Height;
-
-                infraUltraChart.SetRectangle(width, height);
+                infraUltraChart.SetRectangle(bm.Width, bm.Height);
                 // Data is rebound only when both the node and the report are set. Otherwise the
                 // chart draws whatever data it already holds.
                 if (_XmlNode != null && _Report != null)
@@ -264,9 +260,7 @@ namespace bribeLia.RDL.CRI
         /// </summary>
         private List<object[]> GetData()
         {
-            List<object[]> result;
-            result = new List<object[]>();
-            List<Row> FilteredRows = new List<Row>();
+            List<object[]> result = new List<object[]>();
             List<Row> rows = _Report.GetRows(DatasetName);
             string filter = DatasetFilter;
             // An empty filter becomes "=true", so every row is kept.
@@ -295,13 +289,12 @@ namespace bribeLia.RDL.CRI
                 i++;
             }
             j = 0;
-            // filtered_result has one entry per row in rows, so j picks the matching row and
-            // cached data row.
+            // filtered_result has one entry per row in rows, so j picks the matching cached data
+            // row.
             foreach (object o in filtered_result)
             {
                 if (Convert.ToBoolean(o))
                 {
-                    FilteredRows.Add(rows[j]);
                     result.Add(data[j]);
                 }
                 j++;
@@ -345,14 +338,10 @@ namespace bribeLia.RDL.CRI
         /// </summary>
         public void DrawDesignerImage(Bitmap bm)
         {
-            Graphics g = null;
-            g = Graphics.FromImage(bm);
+            Graphics g = Graphics.FromImage(bm);
             try
             {
-                int width = bm.Width;
-                int height = bm.Height;
-
-                infraUltraChart.SetRectangle(width, height);
+                infraUltraChart.SetRectangle(bm.Width, bm.Height);
                 infraUltraChart.InitUltraDemoDataSource();
                 Bitmap img = infraUltraChart.DrawBitmap(_Report);
                 g.DrawImage(img, new Point(0, 0));
@@ -436,8 +425,7 @@ namespace bribeLia.RDL.CRI
                                 columnsList = GetNamedElementValue(n, "Value", "");
                                 break;
                             case "uChart:Layout":
-                                String val;
-                                val = GetNamedElementValue(n, "Value", "");
+                                String val = GetNamedElementValue(n, "Value", "");
                                 if (!String.IsNullOrEmpty(val))
                                 {
                                     XmlTextReader xmlReader = new XmlTextReader(new StringReader(val));
@@ -445,8 +433,7 @@ namespace bribeLia.RDL.CRI
                                 }
                                 break;
                             case "uChart:Preset":
-                                String preset;
-                                preset = GetNamedElementValue(n, "Value", "");
+                                String preset = GetNamedElementValue(n, "Value", "");
                                 if (!String.IsNullOrEmpty(preset))
                                 {
                                     TextReader sr = new StringReader(preset);
@@ -637,7 +624,7 @@ namespace bribeLia.RDL.CRI
                         }
 
                         //for DataFilter
-                        String data_filter = TrimStartWithEqualSymbol(Convert.ToString(infraUltraChart.DataFilter));
+                        String data_filter = TrimStartWithEqualSymbol(infraUltraChart.DataFilter);
                         // An empty filter or title becomes the literal "" so the written value is
                         // "=\"\"", a valid empty-string expression, not a bare "=".
                         data_filter = CreateEmptyString(data_filter);
@@ -656,7 +643,7 @@ namespace bribeLia.RDL.CRI
                         dataCell.AppendChild(dataValue1);
 
                         //for TitleTop
-                        String top = TrimStartWithEqualSymbol(Convert.ToString(infraUltraChart.TitleTop.Text));
+                        String top = TrimStartWithEqualSymbol(infraUltraChart.TitleTop.Text);
                         top = CreateEmptyString(top);
                         //<DataValue>
                         XmlNode dataValue2 = xDoc.CreateElement("DataValue");
@@ -673,7 +660,7 @@ namespace bribeLia.RDL.CRI
                         dataCell.AppendChild(dataValue2);
 
                         //for TitleBottom
-                        String bottom = TrimStartWithEqualSymbol(Convert.ToString(infraUltraChart.TitleBottom.Text));
+                        String bottom = TrimStartWithEqualSymbol(infraUltraChart.TitleBottom.Text);
                         bottom = CreateEmptyString(bottom);
                         //<DataValue>
                         XmlNode dataValue3 = xDoc.CreateElement("DataValue");
@@ -690,7 +677,7 @@ namespace bribeLia.RDL.CRI
                         dataCell.AppendChild(dataValue3);
 
                         //for TitleLeft
-                        String left = TrimStartWithEqualSymbol(Convert.ToString(infraUltraChart.TitleLeft.Text));
+                        String left = TrimStartWithEqualSymbol(infraUltraChart.TitleLeft.Text);
                         left = CreateEmptyString(left);
                         //<DataValue>
                         XmlNode dataValue4 = xDoc.CreateElement("DataValue");
@@ -707,7 +694,7 @@ namespace bribeLia.RDL.CRI
                         dataCell.AppendChild(dataValue4);
 
                         //for TitleRight
-                        String right = TrimStartWithEqualSymbol(Convert.ToString(infraUltraChart.TitleRight.Text));
+                        String right = TrimStartWithEqualSymbol(infraUltraChart.TitleRight.Text);
                         right = CreateEmptyString(right);
                         //<DataValue>
                         XmlNode dataValue5 = xDoc.CreateElement("DataValue");

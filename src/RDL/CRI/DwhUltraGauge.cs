@@ -72,12 +72,9 @@ namespace bribeLia.RDL.CRI {
             if (SkipDraw) {
                 return;
             }
-            Graphics g = null;
-            g = Graphics.FromImage(bm);
+            Graphics g = Graphics.FromImage(bm);
             try {
-                int w = bm.Width;
-                int h = bm.Height;
-                infraUltraGauge.SetRectangle(w, h);
+                infraUltraGauge.SetRectangle(bm.Width, bm.Height);
                 infraUltraGauge.GaugeStart = gaugeStart;
                 infraUltraGauge.GaugeEnd = gaugeEnd;
                 infraUltraGauge.GaugeInterval = gaugeInterval;
@@ -98,12 +95,9 @@ namespace bribeLia.RDL.CRI {
         /// it never needs report data.
         /// </summary>
         public void DrawDesignerImage(Bitmap bm) {
-            Graphics g = null;
-            g = Graphics.FromImage(bm);
+            Graphics g = Graphics.FromImage(bm);
             try {
-                int w = bm.Width;
-                int h = bm.Height;
-                infraUltraGauge.SetRectangle(w, h);
+                infraUltraGauge.SetRectangle(bm.Width, bm.Height);
                 infraUltraGauge.GaugeStart = 0;
                 infraUltraGauge.GaugeEnd = 100;
                 infraUltraGauge.GaugeInterval = 10;
@@ -238,7 +232,6 @@ namespace bribeLia.RDL.CRI {
         private List<object[]> GetData() {
             List<object[]> l_results = new List<object[]>();
 
-            List<Row> l_filter_rows = new List<Row>();
             List<Row> l_rows = _Report.GetRows(DatasetName);
             // An empty filter becomes "=true", so every row is kept.
             string filter_str = DatasetFilter;
@@ -251,7 +244,6 @@ namespace bribeLia.RDL.CRI {
             int index = 0;
             foreach (object get_filter_result in filter_results) {
                 if (Convert.ToBoolean(get_filter_result)) {
-                    l_filter_rows.Add(l_rows[index]);
                     l_results.Add(cache_data[index]);
                 }
                 index++;
@@ -442,7 +434,7 @@ namespace bribeLia.RDL.CRI {
                 xDataValue.AppendChild(xValue);
                 xDataCell.AppendChild(xDataValue);
             }
-            string filter_str = TrimStartWithEqualSymbol(Convert.ToString(ultraGauge.DataFilter));
+            string filter_str = TrimStartWithEqualSymbol(ultraGauge.DataFilter);
             // An empty filter is written as the empty-string literal, so the value is a valid
             // expression.
             filter_str = CreateEmptyString(filter_str);

@@ -264,8 +264,8 @@ namespace bribeLia.RDL.CRI {
 
     public object GetPropertyValue(string property_name) {
       // A public field, else a public property such as DataFilter; a missing name throws.
-      var field = base.GetType().GetField(property_name);
-      return field != null ? field.GetValue(this) : base.GetType().GetProperty(property_name).GetValue(this, null);
+      var field = GetType().GetField(property_name);
+      return field != null ? field.GetValue(this) : GetType().GetProperty(property_name).GetValue(this, null);
     }
 
     #endregion

@@ -72,10 +72,8 @@ namespace bribeLia.RDL.CRI
         /// every draw, and DrawImage deletes it.
         /// </summary>
         string GetGifFilePath()
-        {            
-            var res = Path.GetTempFileName();
-
-            return res;
+        {
+            return Path.GetTempFileName();
         }
 
         public bool IsDataRegion()
@@ -111,8 +109,7 @@ namespace bribeLia.RDL.CRI
                     gif = Image.FromFile(gif_path);
                 }
 
-                Graphics g = null;
-                g = Graphics.FromImage(bm);
+                Graphics g = Graphics.FromImage(bm);
                 g.Clear(Color.White);
 
                 if (gif != null)
