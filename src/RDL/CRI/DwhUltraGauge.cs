@@ -395,7 +395,7 @@ namespace bribeLia.RDL.CRI {
             XmlDocument doc = node.OwnerDocument;
             XmlNode custom_data_node = doc.CreateElement("CustomData");
             // The rows are grouped by a random value, so each source row forms its own group.
-            string default_controlstate_expr_str = @"=Rnd()";
+            string grouping_expr_str = @"=Rnd()";
 
             XmlNode xDataRowGroupings = doc.CreateElement("DataRowGroupings");
             XmlNode xDataGroupings = doc.CreateElement("DataGroupings");
@@ -409,7 +409,7 @@ namespace bribeLia.RDL.CRI {
             xGrouping.Attributes.SetNamedItem(xNameAttribute);
             XmlNode xGroupExpressions = doc.CreateElement("GroupExpressions");
             XmlNode xGroupExpression = doc.CreateElement("GroupExpression");
-            xGroupExpression.InnerText = default_controlstate_expr_str;
+            xGroupExpression.InnerText = grouping_expr_str;
             xGroupExpressions.AppendChild(xGroupExpression);
             xGrouping.AppendChild(xGroupExpressions);
             xDataGrouping.AppendChild(xGrouping);
@@ -420,14 +420,14 @@ namespace bribeLia.RDL.CRI {
             XmlNode xDataRows = doc.CreateElement("DataRows");
             XmlNode xDataRow = doc.CreateElement("DataRow");
             XmlNode xDataCell = doc.CreateElement("DataCell");
-            string[] colls_names = GetColumns(ultraGauge.DataSetName, node);
+            string[] cols_names = GetColumns(ultraGauge.DataSetName, node);
             // Writes one DataValue per dataset field so the renderer fills the cache data that
             // GetData reads by field position.
-            foreach (string coll_name in colls_names) {
-                string expr_str = string.Format("=Fields!{0}.Value", coll_name);
+            foreach (string col_name in cols_names) {
+                string expr_str = string.Format("=Fields!{0}.Value", col_name);
                 XmlNode xDataValue = doc.CreateElement("DataValue");
                 XmlNode xName = doc.CreateElement("Name");
-                xName.InnerText = coll_name;
+                xName.InnerText = col_name;
                 XmlNode xValue = doc.CreateElement("Value");
                 xValue.InnerText = expr_str;
                 xDataValue.AppendChild(xName);

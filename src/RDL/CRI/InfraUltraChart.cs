@@ -12,7 +12,6 @@ using System.IO;
 using System.Xml;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinChart;
-using HD = Infragistics.Win.UltraWinChart.WinChartHelper;
 using System.Drawing.Design;
 using System.ComponentModel;
 
@@ -101,7 +100,7 @@ namespace bribeLia.RDL.CRI {
       base.SaveLayout(this, xtw);
       string lay_str = tw.ToString();
       tw = new StringWriter();
-      base.SavePreset(tw, "Preset", "Preset", HD.PresetType.Custom);
+      base.SavePreset(tw, "Preset", "Preset", WinChartHelper.PresetType.Custom);
       string pres_str = tw.ToString();
 
       UltraChart ultraChart = new UltraChart();
@@ -117,7 +116,7 @@ namespace bribeLia.RDL.CRI {
       ultraChart.SaveLayout(ultraChart, xtw);
       lay_str = tw.ToString();
       tw = new StringWriter();
-      ultraChart.SavePreset(tw, "Preset", "Preset", HD.PresetType.Custom);
+      ultraChart.SavePreset(tw, "Preset", "Preset", WinChartHelper.PresetType.Custom);
       pres_str = tw.ToString();
 
       base.LoadLayout(this, new XmlTextReader(new StringReader(lay_str)));

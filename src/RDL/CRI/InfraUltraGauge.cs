@@ -47,7 +47,7 @@ namespace bribeLia.RDL.CRI
             set 
             { 
                 gaugeValue = value; 
-                InitGauigeValue(); 
+                InitGaugeValue(); 
             }
         }
 
@@ -301,7 +301,7 @@ namespace bribeLia.RDL.CRI
         /// interval and every marker to the value; digital gauges get the value as text. Scales or
         /// markers that are null or empty are skipped.
         /// </summary>
-        void InitGauigeValue()
+        void InitGaugeValue()
         {
             if (infraGauge.Gauges == null || infraGauge.Gauges.Count == 0) return; 
 
