@@ -41,7 +41,7 @@ namespace bribeLia.RdlViewer
                 // Prunes checked values whose string form is no longer among the new items'
                 // values, so the checked list never points at vanished entries. The shown text is
                 // not rebuilt here.
-                var remItems = CheckedItemCollection.Where(it => !items.Contains(Convert.ToString(it))).ToList(); ;
+                var remItems = CheckedItemCollection.Where(it => !items.Contains(Convert.ToString(it))).ToList();
 
                 remItems.ForEach(it =>
                 {
@@ -115,7 +115,7 @@ namespace bribeLia.RdlViewer
                         {
                             ret += ", ";
                         }
-                        ret += i.Item2.ToString();
+                        ret += i.Item2;
                     }
                 }
                 return ret;

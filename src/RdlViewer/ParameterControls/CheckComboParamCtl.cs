@@ -30,10 +30,7 @@ namespace bribeLia.RdlViewer.ParameterControls
                 // leaves {1}.
                 var items = _parameterValues.Select(i => Convert.ToString(i.Item1)).ToList();
                 var noExistVals = _parameterSelectedValues.Where(it => !items.Contains(Convert.ToString(it))).ToList();
-                var checkedItemsForRemove = new List<object>();
-                noExistVals.ForEach(i => checkedItemsForRemove.Add(i));
-
-                checkedItemsForRemove.ForEach(it => _parameterSelectedValues.Remove(it));
+                noExistVals.ForEach(it => _parameterSelectedValues.Remove(it));
             }
         }
            
@@ -54,7 +51,7 @@ namespace bribeLia.RdlViewer.ParameterControls
 
                     var chVal = _parameterValues.FirstOrDefault(t => t.Item1 != null && t.Item1.ToString() == chItem.ToString());
                     if (chVal == null)
-                        chVal = _parameterValues.FirstOrDefault(t => t.Item2 != null && t.Item2.ToString() == chItem.ToString());
+                        chVal = _parameterValues.FirstOrDefault(t => t.Item2 != null && t.Item2 == chItem.ToString());
 
                     if (chVal != null)
                         _parameterSelectedValues.Add(chVal.Item1);

@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using Infragistics.Win.UltraWinEditors;
-
 namespace bribeLia.RdlViewer.ParameterControls
 {
     /// <summary>

@@ -167,9 +167,9 @@ namespace bribeLia.RdlViewer.ParameterControls
             // The value changes and is reported only when the calendar sets Apply.
             if (mcCalendar.Apply)
             {
-                List<object> k = new List<object>();
-                mcCalendar.SelectedDates.ForEach(d => k.Add(d));
-                ParameterSelectedValues = k;
+                List<object> values = new List<object>();
+                mcCalendar.SelectedDates.ForEach(d => values.Add(d));
+                ParameterSelectedValues = values;
                 SetBackColor();
                 OnParameterValueChanged(new bribeLia.RDL.ParameterValueArgs(ParameterSelectedValues));
             }
@@ -213,9 +213,9 @@ namespace bribeLia.RdlViewer.ParameterControls
             // Clearing empties both the calendar and the shown text. It raises no
             // ParameterValueChanged.
             mcCalendar.SelectedDates = new List<DateTime>();
-            List<object> k = new List<object>();
-            mcCalendar.SelectedDates.ForEach(d => k.Add(d));
-            ParameterSelectedValues = k;
+            List<object> values = new List<object>();
+            mcCalendar.SelectedDates.ForEach(d => values.Add(d));
+            ParameterSelectedValues = values;
         }
 
     }

@@ -25,9 +25,7 @@ namespace bribeLia.RdlViewer.ParameterControls
                     {
                         // Splits on commas and drops empty pieces, but does not trim spaces.
                         // Example: "a, b,,c" gives "a", " b", "c".
-                        var vals = strvalue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-                        if (vals.Any())
-                            vals.ForEach(p => values.Add(p));
+                        values.AddRange(strvalue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                     }
                     else
                     {

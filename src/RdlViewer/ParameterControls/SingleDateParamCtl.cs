@@ -28,13 +28,13 @@ namespace bribeLia.RdlViewer.ParameterControls
             set
             {
                 ultraDateTimeEditor.Value = null;
-                DateTime metricValue;
+                DateTime dateValue;
 
                 // Only the first item is used. It is parsed from its string form under the current
                 // culture. An empty, null or unparsable input leaves the editor empty.
-                if (value != null && value.Any() && DateTime.TryParse(Convert.ToString(value[0]), out metricValue))
+                if (value != null && value.Any() && DateTime.TryParse(Convert.ToString(value[0]), out dateValue))
                 {
-                    ultraDateTimeEditor.Value = metricValue;
+                    ultraDateTimeEditor.Value = dateValue;
                 }
                 
                 SetBackColor();
