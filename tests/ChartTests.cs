@@ -165,7 +165,7 @@ public class ChartTests
         Assert.Equal("=Right", values["Field:TitleRight"]);
         Assert.Equal("=\"\"", values["Field:TitleLeft"]);
         Assert.Equal("Sales", data["DataSetName"].InnerText);
-        Assert.Single(item.ChildNodes.Cast<XmlNode>().Where(n => n.Name == "CustomData"));
+        Assert.Single(item.ChildNodes.Cast<XmlNode>(), n => n.Name == "CustomData");
     }
 
     [Fact]
