@@ -55,7 +55,6 @@ namespace bribeLia.RDL.CRI
                 return;
             }
             Dictionary<String, bool> dict = new Dictionary<string, bool>();
-            List<UltraChartColumn> cols;
             if (!String.IsNullOrEmpty(columnsList))
             {
                 String[] sep = { ";" };
@@ -81,7 +80,7 @@ namespace bribeLia.RDL.CRI
                     }
                 }
             }
-            cols = new List<UltraChartColumn>();
+            List<UltraChartColumn> cols = new List<UltraChartColumn>();
             foreach (String s in ss)
             {
                 bool bVal = (dict.ContainsKey(s))? dict[s] : true;
